@@ -1,6 +1,6 @@
 namespace Renlerix.Diagnostics.BasicDiagnostic
 {
-	public enum GeneralStates {Idle = 0, Processing, Transferring, Complete};
+	public enum GeneralStates {Idle = 0, Processing, Transferring, Completed};
 
 	/// <summary>
 	/// Summary description for DiagnosticConstants.

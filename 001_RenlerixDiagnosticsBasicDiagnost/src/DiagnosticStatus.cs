@@ -50,7 +50,7 @@ namespace Renlerix.Diagnostics.BasicDiagnostic
 		/// </summary>
 		public void Completed()
 		{
-			mCurrentState = GeneralStates.Complete;
+			mCurrentState = GeneralStates.Completed;
 			PercentageComplete = 100;
 		}
 

@@ -7,7 +7,7 @@ namespace Renlerix
 	/// Base class for all definers in the system.
 	/// Summary description for Definer.
 	/// </summary>
-	public class Definer : IDefiner
+	public partial class Definer : IDefiner
 	{
 	
 		/// <summary>

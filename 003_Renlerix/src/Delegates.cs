@@ -14,15 +14,10 @@ namespace Renlerix
 	public delegate void	StringDelegate(string theMessage);
 	public delegate void	ListDelegate(IList theList);
 	public delegate void	DataSetDelegate(DataSet theDataSet);
-	public delegate void    SystemInfoChangeDel();
     public delegate void    BoolStringDelegate(bool theBool, string theString);
 	public delegate void    BoolDelegate(bool theBool);
     public delegate void	IntDelegate(int theInt);
 	public delegate bool	BoolReturnDelegate();
-	/// <summary>
-	/// The return value lets the handler accept or reject the new configuration.
-	/// </summary>
-	public delegate bool    ConfigurationFileChangeDef(string newConfig);
 	public delegate void    ArrayListDelegate(ArrayList theList);
 	public delegate void ColumnMovedDelegate(string key, int newPosition, int width);
 }

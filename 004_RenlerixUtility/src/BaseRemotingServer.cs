@@ -25,17 +25,13 @@ namespace Renlerix.Utility
 
 		public virtual void StartServer()
 		{
-			// Set server formatter sink provider to Low type filtering level.
-			// Low level is all that is required to just successfully listen and remote call
-			// on remote singleton objects. Idea is to simulate type filtering level of
-			// client app formatter sink provider: Low filtering level protects from
-			// applications sending definite types, but how we don't send event sinks.
-			// Also object graph containing non-types objects will cause problems if not
-			// rejected at the point we locate remote singleton...
+			// Set server formatter sink provider to Full type filtering level.
+			// Low level refuses every ObjRef, so an argument that is marshalled by
+			// reference, such as the Stream handed to StartProcess, could not be received.
 			BinaryServerFormatterSinkProvider serverProv = new BinaryServerFormatterSinkProvider();
 			BinaryClientFormatterSinkProvider clientProv = new BinaryClientFormatterSinkProvider();
 			IDictionary props = new Hashtable();
-			serverProv.TypeFilterLevel = TypeFilterLevel.Low;
+			serverProv.TypeFilterLevel = TypeFilterLevel.Full;
 		
 			props["port"] = mPort;
 			props["name"] = mServiceName;

@@ -48,7 +48,7 @@ namespace Renlerix.Utility
 			// The first address in the host's list is used; on machines with several adapters, the
 			// list order decides which one.
 			IPHostEntry IPHost = Dns.GetHostByName(Dns.GetHostName());
-			IPAddress[] iparray = IPHost.AddressList;
+			System.Net.IPAddress[] iparray = IPHost.AddressList;
 
 			return iparray[0].ToString();
 		}

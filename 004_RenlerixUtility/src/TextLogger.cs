@@ -7,6 +7,11 @@ using System.ComponentModel;
 namespace Renlerix.Utility
 {
 	/// <summary>
+	/// Adds one message row to a TextLogger on its UI thread.
+	/// </summary>
+	public delegate void AddLine(string theMessage);
+
+	/// <summary>
 	/// Summary description for TextLogger.
 	/// </summary>
 	public class TextLogger : System.Windows.Forms.UserControl

@@ -11,7 +11,6 @@ using System.Threading;
 using Renlerix.Utility;
 using System.Xml.Serialization;
 using System.Runtime.Remoting;
-using Renlerix.Diagnostics.BasicDiagnostic.ProcessData;
 
 namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
 {

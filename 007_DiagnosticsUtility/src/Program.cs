@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 using Renlerix.Diagnostics.BasicDiagnostic;
 using Renlerix.Diagnostics.DiagnosticBackEndCommon;
@@ -95,6 +96,10 @@ namespace DiagnosticsUtility
                 if (mDiagnosticBackEnd.IsValid)
                 {
                     mTestFEControlManager.BackEnd = mDiagnosticBackEnd;
+                    // fetch the back end's user controls, unpacked apart from the folder it zips
+                    mTestFEControlManager.UserControlExtractLocation = Path.Combine(Environment.ExpandEnvironmentVariables("%TEMP%"), "FrontEndUserControls");
+                    mTestFEControlManager.GetUserControls();
+                    mTestFEControlManager.CreateUserControlsArrayList();
                     FrontEndControl.ShowDialog(null, mTestFEControlManager);
                 }
             }

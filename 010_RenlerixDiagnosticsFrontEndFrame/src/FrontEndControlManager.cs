@@ -56,7 +56,7 @@ namespace Renlerix.Diagnostics.FrontEndFramework
             get
             {
                 string directory = Assembly.GetEntryAssembly().Location;
-                int index = directory.LastIndexOf("\\");
+                int index = directory.LastIndexOf(Path.DirectorySeparatorChar);
                 directory = directory.Substring(0, index);
                 mBaseDirectory = Path.Combine(directory, "FrontEndUserControls");
                 if (!Directory.Exists(mBaseDirectory))
