@@ -1,11 +1,9 @@
 using System;
 using System.Diagnostics;
-using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using Microsoft.Win32;
-using Renlerix.Utility;
 using Xunit;
 
 namespace DiagnosticsUtility.Tests
@@ -28,6 +26,12 @@ namespace DiagnosticsUtility.Tests
             string folder = Path.Combine(Path.GetTempPath(), "diagnostics-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
+        }
+
+        [Fact]
+        public void StartReachesTheBackEndOverRemotingAtTheConnectionAddress()
+        {
+            Assert.True(mFixture.Program.BackEndIsRemoteAndValid());
         }
 
         [Fact]
@@ -66,12 +70,19 @@ namespace DiagnosticsUtility.Tests
             Assert.True(ProgramDomain.Poll(() => Directory.GetFileSystemEntries(workingFolder).Length == 0), "the back end left its folder or zip behind");
         }
 
+    }
+
+    /// <summary>
+    /// Each processor, run as the back end runs it.
+    /// </summary>
+    public class ProcessorTests
+    {
         /// <summary>
         /// Runs one processor as the back end runs it, in a process started from the run layout.
         /// </summary>
         void RunProcessor(string id, string destination)
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(mFixture.Layout, "ProcessorHost.exe") + "\" " + id + " \"" + destination + "\"");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProcessorHost.exe") + "\" " + id + " \"" + destination + "\"");
             start.UseShellExecute = false;
             using (Process host = Process.Start(start))
             {
@@ -89,7 +100,7 @@ namespace DiagnosticsUtility.Tests
             EventLog.WriteEntry(source, "newer " + source, EventLogEntryType.Warning, 2);
             EventLog.CreateEventSource(source + "App", "Application");
             EventLog.WriteEntry(source + "App", "application " + source, EventLogEntryType.Error, 3);
-            string destination = NewFolder();
+            string destination = JobTests.NewFolder();
 
             RunProcessor("AF255B4F-08F2-438f-9C3C-123E59A8F35A", destination);
 
@@ -104,12 +115,12 @@ namespace DiagnosticsUtility.Tests
         [Fact]
         public void BackupLyricInfoWritesSystemInformationRegistryAndDongleSection()
         {
-            File.Delete(Path.Combine(mFixture.Layout, "lyricOptionsChecked.txt"));
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lyricOptionsChecked.txt"));
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Renlerix\DiagnosticsTest"))
             {
                 key.SetValue("Checked", "yes");
             }
-            string destination = NewFolder();
+            string destination = JobTests.NewFolder();
             try
             {
                 RunProcessor("983CA22D-4CED-4e02-A536-9EC04F18ED0F", destination);
@@ -134,18 +145,9 @@ namespace DiagnosticsUtility.Tests
         [InlineData("7738E88D-B64F-4de4-A9E1-E17CD2ECA602", "XClyps")]
         public void LogProcessorsMakeTheirFolderWhenThereIsNothingToCopy(string id, string folder)
         {
-            string destination = NewFolder();
+            string destination = JobTests.NewFolder();
             RunProcessor(id, destination);
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(destination, folder)));
-        }
-
-        [Fact]
-        public void IconFactoryFallsBackToTheEmbeddedDefaultIcon()
-        {
-            foreach (Icon icon in new[] { IconFactory.AudioIcon, IconFactory.GetEmbeddedIcon("_16x16.16x16Group.ico"), IconFactory.GetEmbeddedIcon("not-embedded.ico") })
-            {
-                Assert.Equal(new Size(16, 16), icon.Size);
-            }
         }
     }
 }

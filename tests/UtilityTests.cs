@@ -272,5 +272,14 @@ namespace DiagnosticsUtility.Tests
             Thread.Sleep(300);
             Assert.Equal(3, ticks);
         }
+
+        [Fact]
+        public void IconFactoryFallsBackToTheEmbeddedDefaultIcon()
+        {
+            foreach (Icon icon in new[] { IconFactory.AudioIcon, IconFactory.GetEmbeddedIcon("_16x16.16x16Group.ico"), IconFactory.GetEmbeddedIcon("not-embedded.ico") })
+            {
+                Assert.Equal(new Size(16, 16), icon.Size);
+            }
+        }
     }
 }
