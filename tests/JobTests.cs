@@ -21,9 +21,12 @@ namespace DiagnosticsUtility.Tests
             mFixture = fixture;
         }
 
+        /// <summary>
+        /// A new empty folder under %TEMP%, which test.sh empties before each run.
+        /// </summary>
         public static string NewFolder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "diagnostics-tests", Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Environment.ExpandEnvironmentVariables("%TEMP%"), "tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }
@@ -69,7 +72,6 @@ namespace DiagnosticsUtility.Tests
             string workingFolder = Environment.ExpandEnvironmentVariables("%SystemDrive%");
             Assert.True(ProgramDomain.Poll(() => Directory.GetFileSystemEntries(workingFolder).Length == 0), "the back end left its folder or zip behind");
         }
-
     }
 
     /// <summary>
