@@ -1,6 +1,19 @@
 # The program's environment under Mono, sourced by start.sh and test.sh: the Windows variables the
 # code reads and the stand-ins for the Windows hosts the processors call. RUN is the folder that
 # holds this run's data (default: run/ beside this file).
+
+# Installs the Debian packages that the program and its tests need, when missing.
+install_missing() {
+	local missing= tool
+	for tool in mono:mono-devel xvfb-run:xvfb xauth:xauth ip:iproute2; do
+		command -v "${tool%%:*}" >/dev/null || missing="$missing ${tool#*:}"
+	done
+	if [ -n "$missing" ]; then
+		apt-get update -qq
+		DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing
+	fi
+}
+
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 RUN=${RUN:-$ROOT/run}
 # the code's backslash paths
