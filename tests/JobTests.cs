@@ -122,15 +122,28 @@ namespace DiagnosticsUtility.Tests
             {
                 key.SetValue("Checked", "yes");
             }
-            string destination = JobTests.NewFolder();
+            // a destination with a space reaches msinfo32 and regedit whole
+            string destination = Path.Combine(JobTests.NewFolder(), "with space");
+            string missingMSInfo = JobTests.NewFolder();
+            RegistryKey msinfo = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Shared Tools\MSInfo", true);
+            object msinfo32 = msinfo.GetValue("Path");
             try
             {
                 RunProcessor("983CA22D-4CED-4e02-A536-9EC04F18ED0F", destination);
+                msinfo.SetValue("Path", Path.Combine(missingMSInfo, "MSInfo32.exe"));
+                msinfo.Flush();
+                RunProcessor("983CA22D-4CED-4e02-A536-9EC04F18ED0F", missingMSInfo);
             }
             finally
             {
+                msinfo.SetValue("Path", msinfo32);
+                msinfo.Close();
                 Registry.CurrentUser.DeleteSubKeyTree(@"Software\Renlerix\DiagnosticsTest");
             }
+            // without msinfo32 the steps after its report still run
+            Assert.False(File.Exists(Path.Combine(missingMSInfo, "Main/System_Information/SysInfo.txt")));
+            Assert.True(File.Exists(Path.Combine(missingMSInfo, "Main/RegistryInformation/RenlerixRegistry.reg")));
+            Assert.True(File.Exists(Path.Combine(missingMSInfo, "Main/Main/Generic_Information.csv")));
 
             string main = Path.Combine(destination, "Main");
             Assert.Contains(Environment.MachineName, File.ReadAllText(Path.Combine(main, "System_Information/SysInfo.txt")));

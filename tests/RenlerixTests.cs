@@ -44,6 +44,12 @@ namespace DiagnosticsUtility.Tests
             Assert.Null(repository.GetManagedObjectByName("first", "a"));
             Assert.Equal(2, repository.GetMoCount());
             Assert.Throws<InvalidOperationException>(() => before.Reset());
+
+            // emptied lists, in whatever order the table keeps them, are passed over
+            repository.RemoveManagedObject("first", b);
+            repository.AddManagedObject("third", a);
+            repository.RemoveManagedObject("third", a);
+            Assert.Equal(new[] { "c" }, repository.Cast<IManagedObject>().Select(mo => mo.MOName));
         }
 
         static object RoundTrip(object graph)

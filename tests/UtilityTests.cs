@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Renlerix;
 using Renlerix.Utility;
@@ -60,6 +61,14 @@ namespace DiagnosticsUtility.Tests
             queue.Dispose();
             Assert.Equal(new[] { "a", "b" }, handled);
 
+            // a queue of values, disposed without a stop, ends after its items
+            List<int> numbers = new List<int>();
+            GenericProducerConsumerQueue<int> values = new GenericProducerConsumerQueue<int>();
+            values.onItemDequeued += item => numbers.Add(item);
+            values.Enque(5);
+            Assert.True(Task.Run(() => values.Dispose()).Wait(5000), "the worker did not end");
+            Assert.Equal(new[] { 5 }, numbers);
+
             ThreadSafeQueue messages = new ThreadSafeQueue();
             Assert.Null(messages.getMessage(50));
             messages.AddMessage(1);
@@ -68,6 +77,12 @@ namespace DiagnosticsUtility.Tests
             Assert.Equal(2, messages.getMessage(50));
             Assert.False(messages.isMessageAvailable());
             Assert.Null(messages.getMessage(50));
+            messages.AddMessage(3);
+            Assert.Equal(3, messages.getMessage());
+            Task<object> waiting = Task.Run(() => messages.getMessage());
+            Assert.False(waiting.Wait(200), "getMessage did not wait on the empty queue");
+            messages.AddMessage(4);
+            Assert.Equal(4, waiting.Result);
         }
 
         class NotDisposable : MarshalByRefObject
@@ -167,6 +182,10 @@ namespace DiagnosticsUtility.Tests
                 logger.Clear();
                 logger.AddNewLineImpl("again");
                 Assert.Equal("1", Assert.Single(logger.View.Items.Cast<ListViewItem>()).Text);
+
+                logger.Limit("many");
+                logger.AddNewLineImpl("kept");
+                Assert.Equal(2, logger.View.Items.Count);
             }
         }
 
@@ -182,6 +201,15 @@ namespace DiagnosticsUtility.Tests
             {
                 rbName.Checked = true;
                 txtServer.Text = name;
+            }
+
+            /// <summary>
+            /// Clicks Test, and returns the connection as the click left it.
+            /// </summary>
+            public Connection Test()
+            {
+                btnTest.PerformClick();
+                return mConnection;
             }
         }
 
@@ -202,6 +230,9 @@ namespace DiagnosticsUtility.Tests
                 Assert.Equal(AddressType.ServerName, name.AddressType);
                 Assert.Equal("127.0.0.1", name.IPAddress);
                 Assert.Equal("localhost", name.ComputerName);
+
+                control.TypeAddress("127.0.0.6");
+                Assert.Equal("127.0.0.6", control.Test().IPAddress);
             }
         }
 

@@ -134,9 +134,8 @@ namespace Renlerix
 		/// <returns>New definer</returns>
 		protected override IDefiner CreateNew()
 		{
-			// The copy is bound to the current SystemInfo.SystemDefiner, not to this definer's
-			// system.
-			return new BaseServiceDefiner( ID, ServiceName );
+			// The copy is bound to this definer's own system.
+			return new BaseServiceDefiner( ID, ServiceName, SystemDefiner );
 		}
 	}
 }

@@ -216,7 +216,8 @@ namespace Renlerix
 			try
 			{
 				string theDir = Path.GetDirectoryName( path );
-				if ( !Directory.Exists( theDir ) )
+				// A bare file name has no folder to create.
+				if ( theDir.Length > 0 && !Directory.Exists( theDir ) )
 					Directory.CreateDirectory( theDir );
 
 				Stream	stream = StreamFromEmbeddedResource( resource, assembly, nspace  );

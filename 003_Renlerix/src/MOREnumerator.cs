@@ -71,7 +71,7 @@ namespace Renlerix
 			mReset = false;
 			++mCurrentManagedObject;
 			// Skips empty lists by moving on until an item or the end is found.
-			if ( mCurrentManagedObject == CurrentMOList.Count )
+			while ( mCurrentManagedObject == CurrentMOList.Count )
 			{
 				// Once the last list is passed, the enumeration ends and Current throws.
 				++ mCurrentList;

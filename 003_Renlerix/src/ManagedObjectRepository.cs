@@ -9,14 +9,18 @@ namespace Renlerix
 	public class ManagedObjectRepository : IEnumerable
 	{
 		private	static	ManagedObjectRepository	mInstance;
+		private	static	readonly	object	mInstanceLock = new object();
 		public	static	ManagedObjectRepository	Instance
 		{
 			get
 			{
-				// Lazy creation with no locking; concurrent first access can create two instances.
-				if ( mInstance == null )
-					mInstance = new ManagedObjectRepository();
-				return mInstance;
+				// Lazy creation under a lock, so concurrent first access creates one instance.
+				lock ( mInstanceLock )
+				{
+					if ( mInstance == null )
+						mInstance = new ManagedObjectRepository();
+					return mInstance;
+				}
 			}
 		}		
 		

@@ -161,8 +161,12 @@ namespace Renlerix
 			}
 			catch ( System.Exception e )
 			{
-                // On failure the fields stay null and the exception goes to the default logger,
-                // which may discard it.
+                // On failure, such as no right to create the machine-wide key, the values take their
+                // defaults and the exception goes to the default logger, which may discard it.
+                mID = System.Guid.NewGuid().ToString();
+                mName = System.Environment.MachineName;
+                mDescription = System.Environment.OSVersion.ToString();
+                mConfigFile = DefaultConfigFile;
                 Logging.DefaultLoggingFactory.GetFromMORepo().CreateNewLogger().LogException( e );
 			}
 		}

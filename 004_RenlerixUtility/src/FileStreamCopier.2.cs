@@ -120,8 +120,10 @@ namespace Renlerix.Utility
                                                 Monitor.Enter(pauseMutex);
                                                 // Blocks until Pause goes from true to false, or
                                                 // until Cancel is set while paused, since both pulse
-                                                // pauseMutex.
-                                                Monitor.Wait(pauseMutex);
+                                                // pauseMutex. Both are checked again under the
+                                                // mutex, so a pulse sent before the wait is not lost.
+                                                while (Pause && !Cancel)
+                                                        Monitor.Wait(pauseMutex);
                                                 Monitor.Exit(pauseMutex);
                                         }
 

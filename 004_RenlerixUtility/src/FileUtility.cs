@@ -127,7 +127,10 @@ namespace Renlerix.Utility
 			// get the start file name without the digits
 			string startfilenameTemp = Path.GetFileNameWithoutExtension(startfile);
 
-			string pathTemp = Path.GetDirectoryName(startfile) + @"\";
+			// A bare file name keeps its folder, the current one.
+			string pathTemp = Path.GetDirectoryName(startfile);
+			if (pathTemp.Length > 0)
+				pathTemp += @"\";
 
 			// get the file extension
 			string extTemp = Path.GetExtension(startfile);

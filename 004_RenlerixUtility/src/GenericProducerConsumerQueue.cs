@@ -44,8 +44,9 @@ namespace Renlerix.Utility
 
         public void Dispose()
         {
-            // Join blocks until the worker exits, which only happens after stop has been called;
-            // disposing without stopping waits forever.
+            // Join blocks until the worker exits, so the worker is told to stop first; the items
+            // queued before are still handled.
+            stop(false);
             try { mCommandProcessor.Join(); }
             catch { }
 
@@ -57,6 +58,9 @@ namespace Renlerix.Utility
         {
             lock (mQueue)
             {
+                // Nothing is queued behind the end marker that stop puts in.
+                if (mStop)
+                    return;
                 mQueue.Enqueue(item);
                 mQueueSize++;
             }
@@ -76,11 +80,15 @@ namespace Renlerix.Utility
             }
             else
             {
-                // A null item is the end-of-queue marker; items already queued ahead of it are
-                // still handled first. For a value type default(T) is never null, so this does not
-                // stop the worker.
+                // The default item put in last is the end-of-queue marker; items already queued
+                // ahead of it are still handled first. mStop marks it, since for a value type
+                // default(T) is never null.
                 T default_T = default(T);
-                Enque(default_T);
+                lock (mQueue)
+                {
+                    Enque(default_T);
+                    mStop = true;
+                }
             }
         }
 
@@ -93,16 +101,18 @@ namespace Renlerix.Utility
                 if (mQueueSize > 0)
                 {
                     T item;
+                    bool end;
 
                     lock (mQueue)
                     {
                         item = mQueue.Dequeue();
                         mQueueSize--;                        
+                        end = mStop && mQueueSize == 0;
                     }
 
                     // Any null item enqueued by a caller also ends the worker, and items behind it
                     // are left unprocessed.
-                    if (item == null)
+                    if (item == null || end)
                         return; //End of Queue
 
                     // Pacing is applied before each handler call, so n items take at least n times

@@ -22,9 +22,12 @@ namespace Renlerix.Utility
 		/// <returns>An icon created from the specified file, or the default icon if the file could not be read</returns>
 		protected static Icon LoadIcon( string filename )
 		{
-			// The size arguments are 16 by 16 for every name, whatever size prefix the name
-			// carries.
-			Icon icon = Resource.getIconFromEmbeddedResource( filename, System.Reflection.Assembly.GetExecutingAssembly(), ResourceFolder, 16, 16 );
+			// The size comes from the name's prefix, as in _32x32.name.ico; a name without one is
+			// requested at 16 by 16.
+			System.Text.RegularExpressions.Match size = System.Text.RegularExpressions.Regex.Match( filename, @"^_(\d+)x(\d+)\." );
+			int width = size.Success ? int.Parse( size.Groups[1].Value ) : 16;
+			int height = size.Success ? int.Parse( size.Groups[2].Value ) : 16;
+			Icon icon = Resource.getIconFromEmbeddedResource( filename, System.Reflection.Assembly.GetExecutingAssembly(), ResourceFolder, width, height );
 			// A missing or unreadable resource gives DefaultIcon instead of null. Callers only see
 			// null if DefaultIcon itself failed to load.
 			if( icon == null )
@@ -47,7 +50,7 @@ namespace Renlerix.Utility
 		/// <returns></returns>
 		public static Icon GetEmbeddedIcon(string fileName)
 		{
-			// Goes through LoadIcon, so the same 16 by 16 request and DefaultIcon fallback apply
+			// Goes through LoadIcon, so the same size from the name and DefaultIcon fallback apply
 			// here.
 			return LoadIcon(fileName);
 		}
@@ -110,7 +113,7 @@ namespace Renlerix.Utility
                 using (mem)
                 {
                     icon.Save(mem);
-                    return mem.GetBuffer();
+                    return mem.ToArray();
                 }
             }
             catch (Exception)
@@ -202,7 +205,7 @@ namespace Renlerix.Utility
         public static readonly Icon AudioIcon16 = LoadIcon("_16x16.16x16Audio.ico");
 
         /// <summary>
-        /// This name has no size prefix. It is still requested through LoadIcon at 16 by 16.
+        /// This name has no size prefix, so LoadIcon requests it at 16 by 16.
         /// </summary>
         public static readonly Icon InfoIcon = LoadIcon("about.ico");
 
@@ -227,8 +230,8 @@ namespace Renlerix.Utility
         public static readonly Icon LEDGrey = LoadIcon("_16x16.16x16LED_Gray.ico");
 
         /// <summary>
-        /// The 24x24 prefix in these names is part of the resource path only. The request size
-        /// still comes from LoadIcon.
+        /// The 24x24 prefix in these names is part of the resource path and gives the request
+        /// size.
         /// </summary>
         public static readonly Icon PlayIconActive = LoadIcon("_24x24.24x24Transport_Play_Active.ico");
         public static readonly Icon PlayIconInactive = LoadIcon("_24x24.24x24Transport_Play_Inactive.ico");
@@ -267,7 +270,7 @@ namespace Renlerix.Utility
         public static readonly Icon StopIconDisabled = LoadIcon("_24x24.24x24Transport_Stop_Disabled.ico");
 
         /// <summary>
-        /// These names carry a 10x10 prefix but are requested like every other icon.
+        /// These names carry a 10x10 prefix, so they are requested at 10 by 10.
         /// </summary>
         public static readonly Icon MonitorFullScreen = LoadIcon("_10x10.10x10Symbol_FullScreen.ico");
         public static readonly Icon MonitorHasAudio = LoadIcon("_10x10.10x10Symbol_HasAudio.ico");

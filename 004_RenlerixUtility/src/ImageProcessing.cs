@@ -62,9 +62,8 @@ namespace Renlerix.Utility
 					bitmap.Save(ms, mIci, mEps);
                     ms.Close();
 					bitmap.Dispose();
-					// GetBuffer returns the whole internal array, which can be longer than the
-					// encoded data. It stays readable after Close.
-					byte[] bytes = ms.GetBuffer();
+					// ToArray returns the encoded data alone. It stays readable after Close.
+					byte[] bytes = ms.ToArray();
 
 					return bytes;
 				}
@@ -108,19 +107,17 @@ namespace Renlerix.Utility
 			try
 			{
 				ms = new MemoryStream(bp);
+				// The bitmap keeps reading its stream, so the stream stays open with it.
 				Bitmap bitmap = new Bitmap(ms);
 				return bitmap;
 			}
 			catch(Exception) 
 			{
-				return null;
-			}
-			finally
-			{
 				if (ms != null) 
 				{
 					ms.Close();
 				}
+				return null;
 			}
 		}
 

@@ -171,6 +171,7 @@ namespace Renlerix.Utility
             Stream resourceStream = StreamFromEmbeddedResource(theFileName, theAssembly, theResourcePath);
 
             if (resourceStream != null)
+            using (resourceStream)
             {
                 byte[] givenBytes = new byte[resourceStream.Length];
                 resourceStream.Read(givenBytes, 0, (int)resourceStream.Length);

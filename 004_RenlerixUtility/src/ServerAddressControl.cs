@@ -135,6 +135,7 @@ namespace Renlerix.Utility
             this.btnTest.Size = new System.Drawing.Size(40, 23);
             this.btnTest.TabIndex = 9;
             this.btnTest.Text = "Test";
+            this.btnTest.Click += new System.EventHandler(this.btnTest_Click);
             // 
             // btnBrowse
             // 
@@ -305,30 +306,31 @@ namespace Renlerix.Utility
 		{
 			this.Cursor = Cursors.WaitCursor;
 
-			BrowseSQLServer frm = new BrowseSQLServer();
-
-			this.Cursor = Cursors.Default;
-
-			// When no servers are listed, the form is never shown.
-			if (BrowseSQLServer.AvailableServers == null || BrowseSQLServer.AvailableServers.Length == 0)
-				return false;
-			if (frm.ShowDialog(this) == DialogResult.OK)
+			using (BrowseSQLServer frm = new BrowseSQLServer())
 			{
-				this.txtServer.Text = frm.SelectedServer;
+				this.Cursor = Cursors.Default;
+
+				// When no servers are listed, the form is never shown.
+				if (BrowseSQLServer.AvailableServers == null || BrowseSQLServer.AvailableServers.Length == 0)
+					return false;
+				if (frm.ShowDialog(this) == DialogResult.OK)
+				{
+					this.txtServer.Text = frm.SelectedServer;
+					return true;
+				}
+				else if (MessageBox.Show(
+					this, "Would you like browse network for a server?",
+					"Select Server", MessageBoxButtons.YesNo) == DialogResult.Yes)
+					return false;
+					
 				return true;
 			}
-			else if (MessageBox.Show(
-				this, "Would you like browse network for a server?",
-				"Select Server", MessageBoxButtons.YesNo) == DialogResult.Yes)
-				return false;
-				
-			return true;
 		}
 
 
-		protected bool btnTest_Click(object sender, System.EventArgs e)
+		protected void btnTest_Click(object sender, System.EventArgs e)
 		{
-			return TestConnection(true);
+			TestConnection(true);
 		}
 
 		public bool TestConnection(bool showDialog)

@@ -267,8 +267,9 @@ namespace Renlerix.Utility
 			int numLines, numToDelete;
 			bool wasChecked;
          
-			// The combo text must parse as an integer.
-			numLines = Convert.ToInt32(cboNumLines.Text);
+			// A combo text that is not a number leaves the lines as they are.
+			if (!int.TryParse(cboNumLines.Text, out numLines))
+				return;
 			wasChecked = CheckScroll.Checked;
 
 			if (OutputView.Items.Count > numLines)

@@ -4,8 +4,8 @@ using System.Threading;
 namespace Renlerix.Utility
 {
 	/// <summary>
-	/// The event stays signalled while messages may be waiting. Only a dequeue attempt on an empty
-	/// queue, or Clear, resets it.
+	/// The event stays signalled while messages are waiting. Taking the last message, a dequeue
+	/// attempt on an empty queue, or Clear resets it.
 	/// </summary>
 	public class ThreadSafeQueue
 	{
@@ -44,8 +44,8 @@ namespace Renlerix.Utility
 			lock (store.SyncRoot)
 			{  
 				store.Clear();				
+				evt.Reset();
 			}
-			evt.Reset();
 
 		}
  
@@ -55,8 +55,10 @@ namespace Renlerix.Utility
 			{  
 				if (store.Count > 0)
 				{   
-					return store.Dequeue();		  
-    
+					object message = store.Dequeue();
+					if (store.Count == 0)
+						evt.Reset();
+					return message;
 				}
 				evt.Reset();
 			}

@@ -105,7 +105,7 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
                                                     bool addDLL = true;
                                                     foreach (string backendDLL in copiedList)
                                                     {
-                                                        if (backendDLL.Contains(Path.GetFileName(dll)))
+                                                        if (Path.GetFileName(backendDLL) == Path.GetFileName(dll))
                                                         {
                                                             addDLL = false;
                                                         }

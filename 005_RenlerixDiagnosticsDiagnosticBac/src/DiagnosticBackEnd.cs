@@ -68,7 +68,10 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
             mBackEndFactory = dataFactory;
             mBackEndFactory.Logger = mLogger;
             mUserControlDllLocation = Path.Combine(mBackEndFactory.RootDllDirectory, "FrontEndUserControls");
-            mCurrentProcess.CurrentProcess = ((IDiagnosticProcessor)mBackEndFactory.ProcessList[mProcessCount]).Name;
+            if (mBackEndFactory.ProcessList.Count > 0)
+            {
+                mCurrentProcess.CurrentProcess = ((IDiagnosticProcessor)mBackEndFactory.ProcessList[mProcessCount]).Name;
+            }
             mProcessCount = mBackEndFactory.ProcessList.Count;
             mUserControlSenderManagerList = new ArrayList();
             mBackupFileSenderManagerList = new ArrayList();
@@ -102,6 +105,19 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
             catch (Exception)
             {
             }
+        }
+        /// <summary>
+        /// Copies the file into the folder. A name already taken there gets a number, so files of
+        /// the same name from several folders are all kept.
+        /// </summary>
+        public static void CopyToFolder(FileInfo file, string folder)
+        {
+            string target = Path.Combine(folder, file.Name);
+            for (int copy = 2; File.Exists(target); copy++)
+            {
+                target = Path.Combine(folder, Path.GetFileNameWithoutExtension(file.Name) + "_" + copy + file.Extension);
+            }
+            file.CopyTo(target);
         }
         public void FillProcessHash()
         {
@@ -293,6 +309,7 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
                         CreateDirectory(Path.Combine(mDestinationPath, mFolderName));
                         XmlNodeList processes = doc.GetElementsByTagName(ProcessTagName);
                         mProcessCountMax = processes.Count;
+                        mProcessCount = mBackEndFactory.ProcessList.Count;
                         mProcessesStatus.Process();
                         lock (this)
                         {
@@ -311,12 +328,21 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
                                     }
                                 }
                             }
+                            // With no known process to run, no callback ends the run: it ends here.
+                            if (mProcessesRunning.Count < 1)
+                            {
+                                Interlocked.Exchange(ref mUsingResource, 0);
+                                mProcessesStatus.Completed();
+                            }
                         }
                     }
                 }
                 catch (Exception e)
                 {
                     mLogger.LogException(e);
+                    Interlocked.Exchange(ref mUsingResource, 0);
+                    mProcessesStatus.Reset();
+                    throw;
                 }
             }
         }

@@ -103,8 +103,9 @@ namespace DiagnosticsUtility
                     FrontEndControl.ShowDialog(null, mTestFEControlManager);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message);
             }
         }
     }

@@ -35,9 +35,8 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
             try
             {
                 wfda.CreateDirectory(mDestinationPath);
-                // Status is set before the search because GetCamioLogs swallows its own
-                // exceptions, so Status reflects only whether the destination folder could be
-                // created.
+                // Status is set before the search, and GetCamioLogs clears it when the search
+                // fails.
                 mStatus = true;
                 GetCamioLogs(mDestinationPath);
             }
@@ -110,13 +109,10 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                                                             FileInfo[] camioLogFiles = camioDir.GetFiles("*.txt");
                                                             foreach (FileInfo camioFiles in camioLogFiles)
                                                             {
-                                                                // CopyTo without overwrite throws when a file of the
-                                                                // same name is already in the destination. Files
-                                                                // from different log folders all land flat in one
-                                                                // folder, so a repeated name throws, and the empty
-                                                                // catch below then ends the whole search, leaving
-                                                                // the remaining drives and folders uncopied.
-                                                                camioFiles.CopyTo(Path.Combine(destinationPath, camioFiles.Name));
+                                                                // Files from different log folders all land flat in
+                                                                // one folder; a repeated name gets a number, so
+                                                                // both files are kept.
+                                                                wfda.CopyToFolder(camioFiles, destinationPath);
                                                             }
                                                         }
 
@@ -127,8 +123,8 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                                                         foreach (FileInfo file in logFiles1)
                                                         {
                                                             // The same flat copy applies here, so a name already
-                                                            // copied from a subfolder above throws the same way.
-                                                            file.CopyTo(Path.Combine(destinationPath, file.Name));
+                                                            // copied from a subfolder above gets a number too.
+                                                            wfda.CopyToFolder(file, destinationPath);
                                                         }
 
                                                     }
@@ -142,8 +138,11 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                // An unreadable folder ends the search; the failure is logged and shown in Status.
+                mLogger.LogException(e);
+                mStatus = false;
             }
         }
 

@@ -258,11 +258,13 @@ namespace Renlerix.Diagnostics.FrontEndFramework
                     txtStatus.Text = "Currently Transferring";
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 this.btnProcess.Enabled = true;
                 this.btnFolderBrowse.Enabled = true;
                 this.txtFolderBrowse.Enabled = true;
+                this.Cursor = Cursors.Default;
+                MessageBox.Show(this, ex.Message);
             }
 		}
 
@@ -333,12 +335,14 @@ namespace Renlerix.Diagnostics.FrontEndFramework
         {
             try
             {
-                GenericOKCancel okCancleDlg = new GenericOKCancel();
-                FrontEndControl feControl = new FrontEndControl();
-                feControl.ControlManager = manager;
-                okCancleDlg.Control = feControl;
-                okCancleDlg.ShowOKCancel = false;
-                okCancleDlg.ShowDialog(parent);
+                using (GenericOKCancel okCancleDlg = new GenericOKCancel())
+                {
+                    FrontEndControl feControl = new FrontEndControl();
+                    feControl.ControlManager = manager;
+                    okCancleDlg.Control = feControl;
+                    okCancleDlg.ShowOKCancel = false;
+                    okCancleDlg.ShowDialog(parent);
+                }
             }
             catch (Exception e)
             {

@@ -41,7 +41,7 @@ namespace Renlerix.Diagnostics.FrontEndFramework
         /// </summary>
         public ILogger Logger
         {
-            set { mLogger = value; }
+            set { mLogger = value; mSocketServerManager.Logger = value; }
             get { return mLogger; }
         }
         
@@ -346,11 +346,11 @@ namespace Renlerix.Diagnostics.FrontEndFramework
         //this is from Reflection Data
         protected void AddObjectsToList()
         {
+            List<string> fileDLL = new List<string>();
             try
             {
                 this.diagnosticProcessorList.Clear();
                 string processDirectory = Path.Combine(System.Environment.CurrentDirectory, "BackEndProcesses");
-                List<string> fileDLL = new List<string>();
 
                 if (Directory.Exists(processDirectory))
                 {
@@ -391,7 +391,7 @@ namespace Renlerix.Diagnostics.FrontEndFramework
 
                                                         foreach (string itemDLL in tempL)
                                                         {
-                                                            if (itemDLL.Contains(Path.GetFileName(file)))
+                                                            if (Path.GetFileName(itemDLL) == Path.GetFileName(file))
                                                             {
                                                                 keepFile = false;
                                                             }
@@ -410,28 +410,38 @@ namespace Renlerix.Diagnostics.FrontEndFramework
                         }
                     }
                 }
-                convertToIDiag(fileDLL);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                mLogger.LogException(e);
             }
+            // The libraries found before an unreadable folder stopped the search are still listed.
+            convertToIDiag(fileDLL);
         }
 
         private void convertToIDiag(List<String> strList)
         {
             foreach (string str in strList)
             {
-                Assembly ass = Assembly.LoadFile(str);
-                Type[] types = ass.GetTypes();
-
-                foreach (Type t in types)
+                // A library that fails to load is logged and skipped, as the back end does.
+                try
                 {
-                    if (t.GetInterface(typeof(IDiagnosticProcessor).FullName) != null)
-                    {
-                        IDiagnosticProcessor idiag = (IDiagnosticProcessor)ass.CreateInstance(t.FullName);
+                    Assembly ass = Assembly.LoadFile(str);
+                    Type[] types = ass.GetTypes();
 
-                        this.diagnosticProcessorList.Add(idiag);
+                    foreach (Type t in types)
+                    {
+                        if (t.GetInterface(typeof(IDiagnosticProcessor).FullName) != null)
+                        {
+                            IDiagnosticProcessor idiag = (IDiagnosticProcessor)ass.CreateInstance(t.FullName);
+
+                            this.diagnosticProcessorList.Add(idiag);
+                        }
                     }
+                }
+                catch (Exception e)
+                {
+                    mLogger.LogException(e);
                 }
             }
         }

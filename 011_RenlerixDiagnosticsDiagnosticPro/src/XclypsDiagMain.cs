@@ -47,7 +47,7 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
             {
                 DiagnosticBackEnd.CreateDirectory(mDestinationPath);
                 // Status becomes true once the folder exists. GetXclypsLogs handles its own
-                // exceptions, so a failed or empty search still leaves Status true.
+                // exceptions and clears it when the search fails; an empty search leaves it true.
                 mStatus = true;
                 GetXclypsLogs(mDestinationPath);
             }
@@ -119,9 +119,8 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                                                             {
                                                                 // Files are copied flat into one folder by name
                                                                 // only. Their source subfolder is not kept in the
-                                                                // output path.
-                                                                fileinfo.CopyTo(Path.Combine(destinationPath,
-                                                                    fileinfo.Name));
+                                                                // output path; a repeated name gets a number.
+                                                                DiagnosticBackEnd.CopyToFolder(fileinfo, destinationPath);
                                                             }
                                                         }
 
@@ -131,8 +130,7 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                                                         files = dir.GetFiles("*.*");
                                                         foreach (var fileinfo in files)
                                                         {
-                                                            fileinfo.CopyTo(Path.Combine(destinationPath,
-                                                                fileinfo.Name));
+                                                            DiagnosticBackEnd.CopyToFolder(fileinfo, destinationPath);
                                                         }
                                                     }
                                                 }
@@ -145,8 +143,11 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                // An unreadable folder ends the search; the failure is logged and shown in Status.
+                mLogger.LogException(e);
+                mStatus = false;
             }
         }
 

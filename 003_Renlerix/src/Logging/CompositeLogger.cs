@@ -40,14 +40,17 @@ namespace Renlerix.Logging
 
         private static ILogger ProduceLogger(Type type)
         {
-            // One logger is cached per runtime type. The dictionary has no locking, so concurrent
-            // first calls can race.
-            if (!loggers.ContainsKey(type))
+            // One logger is cached per runtime type; the cache is locked, as several threads may
+            // log for the first time at once.
+            lock (loggers)
             {
-                // The namespace becomes the logger module and the type name its case.
-                loggers[type] = Renlerix.Logging.DefaultLoggingFactory.GetLogger(type.Namespace, type.Name);
+                if (!loggers.ContainsKey(type))
+                {
+                    // The namespace becomes the logger module and the type name its case.
+                    loggers[type] = Renlerix.Logging.DefaultLoggingFactory.GetLogger(type.Namespace, type.Name);
+                }
+                return loggers[type];
             }
-            return loggers[type];
         }
 
 	}

@@ -58,22 +58,25 @@ namespace Renlerix.Status
         {
             get
             {
-                string[] keys = new string[mStatuses.Keys.Count];
-                mStatuses.Keys.CopyTo(keys, 0);
-                return keys;
+                lock(mStatuses.SyncRoot)
+                {
+                    string[] keys = new string[mStatuses.Keys.Count];
+                    mStatuses.Keys.CopyTo(keys, 0);
+                    return keys;
+                }
             }
         }
 
         public IList Statuses()
         {
-            // The array is sized before the lock is taken, so an add from another thread in
-            // between can make CopyTo overflow the array.
-            IStatus[] theStatusList = new IStatus[mStatuses.Count];
+            // The array is sized under the lock, so an add from another thread cannot make CopyTo
+            // overflow it.
             lock(mStatuses.SyncRoot)
             {
+                IStatus[] theStatusList = new IStatus[mStatuses.Count];
                 mStatuses.Values.CopyTo(theStatusList, 0);
-            }	
-            return theStatusList;
+                return theStatusList;
+            }
         }
 
         /// <summary>
@@ -102,9 +105,9 @@ namespace Renlerix.Status
 
         protected StatusCollection(SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            // The table read back from the stream is not wrapped as synchronized the way the
-            // constructor wraps it.
-            mStatuses = info.GetValue(StatusesName, typeof(Hashtable)) as System.Collections.Hashtable;
+            // The table read back from the stream is wrapped as synchronized, as the constructor
+            // wraps it.
+            mStatuses = Hashtable.Synchronized(info.GetValue(StatusesName, typeof(Hashtable)) as System.Collections.Hashtable);
         }		
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
@@ -147,12 +150,15 @@ namespace Renlerix.Status
             if(theCompareCollection.Count != this.Count)
                 return false;
 
-            foreach(IStatus theStatus in this.mStatuses.Values)
+            lock(mStatuses.SyncRoot)
             {
-                IStatus theOtherStatus = theCompareCollection.GetStatus(theStatus.StatusTypeID);
-                if(theOtherStatus == null || !theOtherStatus.Equals(theStatus))
+                foreach(IStatus theStatus in this.mStatuses.Values)
                 {
-                    return false;
+                    IStatus theOtherStatus = theCompareCollection.GetStatus(theStatus.StatusTypeID);
+                    if(theOtherStatus == null || !theOtherStatus.Equals(theStatus))
+                    {
+                        return false;
+                    }
                 }
             }
             return true;

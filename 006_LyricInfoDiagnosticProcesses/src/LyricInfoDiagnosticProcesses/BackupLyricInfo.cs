@@ -178,9 +178,9 @@ namespace LyricInfoDiagnosticProcesses
                 // Retrieve path of executible according to windows directory
                 processRegEdit.StartInfo.FileName = Path.Combine(System.Environment.GetEnvironmentVariable("windir"), "regedit.exe");
                 // Rkey.ToString() gives the full key name starting with HKEY_CURRENT_USER, which
-                // regedit /e needs; the output path is not quoted, so a destination with spaces
-                // reaches regedit split into several arguments.
-                processRegEdit.StartInfo.Arguments = arguments + Path.Combine(regDestinationPath, "RenlerixRegistry.reg") + " " + Rkey.ToString();
+                // regedit /e needs; the output path is quoted, so a destination with spaces
+                // reaches regedit as one argument.
+                processRegEdit.StartInfo.Arguments = arguments + "\"" + Path.Combine(regDestinationPath, "RenlerixRegistry.reg") + "\" " + Rkey.ToString();
                 // Start process
                 processRegEdit.Start();
                 // Wait until completed
@@ -194,6 +194,10 @@ namespace LyricInfoDiagnosticProcesses
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                Rkey.Close();
             }
         }
 
@@ -294,8 +298,8 @@ namespace LyricInfoDiagnosticProcesses
                 }
 
                 // With neither registry value found, mMSInfoPath is empty and FileInfo throws
-                // ArgumentException, which returns false; a path that does not exist throws a
-                // plain Exception that is not caught here and ends Process.
+                // ArgumentException; a path that does not exist throws a plain Exception. Both
+                // return false, so Process goes on with the steps after the report.
                 try
                 {
                     // Check if file exist at the path
@@ -307,7 +311,7 @@ namespace LyricInfoDiagnosticProcesses
 
                     return fileInfo.Exists;
                 }
-                catch (ArgumentException)
+                catch (Exception)
                 {
                     mMSInfoPath = String.Empty;
                     return false;
@@ -333,9 +337,9 @@ namespace LyricInfoDiagnosticProcesses
                 processMSInfo.EnableRaisingEvents = false;
                 // Retrieve path of executable
                 processMSInfo.StartInfo.FileName = mMSInfoPath;
-                // The report path is not quoted, so a destination containing spaces is split into
-                // several arguments for msinfo32.
-                processMSInfo.StartInfo.Arguments = arguments + Path.Combine(mDestinationPath, CreatedFile);
+                // The report path is quoted, so a destination containing spaces reaches msinfo32 as
+                // one argument.
+                processMSInfo.StartInfo.Arguments = arguments + "\"" + Path.Combine(mDestinationPath, CreatedFile) + "\"";
                 // Start process
                 processMSInfo.Start();
                 // Wait until completed
@@ -364,12 +368,13 @@ namespace LyricInfoDiagnosticProcesses
             {
                 Directory.CreateDirectory(destinationPath);
             }
-            StreamWriter sw = File.CreateText(Path.Combine(destinationPath, csvFilePath));
-            // get contents of:
-            // Select Windows Drivers
-            sw.WriteLine(GetSelectDrivers());
-            sw.WriteLine(GetDongleInfo());
-            sw.Close();
+            using (StreamWriter sw = File.CreateText(Path.Combine(destinationPath, csvFilePath)))
+            {
+                // get contents of:
+                // Select Windows Drivers
+                sw.WriteLine(GetSelectDrivers());
+                sw.WriteLine(GetDongleInfo());
+            }
         }
 
         /// <summary>
@@ -500,9 +505,10 @@ namespace LyricInfoDiagnosticProcesses
             }
             sr.Close();
 
-            // The whole system directory is scanned recursively; an access-denied subfolder throws
-            // and stops this method.
-            string[] allfiles = Directory.GetFiles(sysdir, "*.*", SearchOption.AllDirectories);
+            // The whole system directory is scanned recursively, leaving out the subfolders that
+            // cannot be read.
+            List<string> allfiles = new List<string>();
+            AddReadableFiles(sysdir, allfiles);
             string ofile = "";
             string dfile = "";
             string version = "";
@@ -515,9 +521,9 @@ namespace LyricInfoDiagnosticProcesses
                 {
                     dfile = s.ToLower();
                     // Every entry is a case-insensitive substring match on the full path, so a
-                    // short or blank line in SelectDrivers.txt matches many files, and a file
-                    // matching two entries is listed twice.
-                    if (ofile.Contains(dfile))
+                    // short line in SelectDrivers.txt matches many files, and a file matching two
+                    // entries is listed twice. A blank line matches nothing.
+                    if (dfile.Length > 0 && ofile.Contains(dfile))
                     {
                         fi = new FileInfo(file);
                         version = FileVersionInfo.GetVersionInfo(file).FileVersion;
@@ -536,6 +542,25 @@ namespace LyricInfoDiagnosticProcesses
             }
             return sb.ToString();
         } // end GetSelectDrivers
+
+        /// <summary>
+        /// Adds the files of the folder and of its subfolders to the list, leaving out the folders
+        /// that cannot be read
+        /// </summary>
+        private void AddReadableFiles(string folder, List<string> files)
+        {
+            try
+            {
+                files.AddRange(Directory.GetFiles(folder));
+                foreach (string subfolder in Directory.GetDirectories(folder))
+                {
+                    AddReadableFiles(subfolder, files);
+                }
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+        }
 
         /// <summary>
         /// Example row for a second monitor that is not primary:

@@ -100,12 +100,12 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
             string path;
             FileStream fs = null;
             EventLogEntryCollection entries;
-            // Reading Entries and Count is outside the try, so a failure to open the System log
-            // propagates to the catch in Process instead of returning false.
-            entries = mSysEventLog.Entries;
-            count = entries.Count;
+            // Reading Entries and Count is inside the try, so a failure to read the System log
+            // closes the log and returns false.
             try
             {
+                entries = mSysEventLog.Entries;
+                count = entries.Count;
                 // Create file destination path to the file we are copying
                 // Global variable we want to access
                 path = Path.Combine(mSystemPath, SystemFile);
@@ -175,12 +175,12 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
             string path;
             FileStream fs = null;
             EventLogEntryCollection entries;
-            // As in the system version, an exception while reading Entries is not caught here and
-            // escapes to Process.
-            entries = mAppEventLog.Entries;
-            count = entries.Count;
+            // As in the system version, an exception while reading Entries closes the log and
+            // returns false.
             try
             {
+                entries = mAppEventLog.Entries;
+                count = entries.Count;
                 // Create file destination path to the file we are copying
                 // Global variable we want to access
                 path = Path.Combine(mApplicationPath, ApplicationFile);
@@ -319,6 +319,8 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
         {
             // Set to empty string
             string error = String.Empty;
+            // A run that fails early does not keep the status of an earlier run.
+            mStatus = false;
             // Every failure below, including the status exceptions thrown at the end, is only
             // logged; callers learn the result through Status alone.
             try
