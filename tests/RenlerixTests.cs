@@ -148,6 +148,14 @@ namespace DiagnosticsUtility.Tests
             public string InstanceIdentifier { get { return null; } }
         }
 
+        public class SystemInfoReader : MarshalByRefObject
+        {
+            public string[] Values()
+            {
+                return new[] { SystemInfo.ID, SystemInfo.Name, SystemInfo.SystemConfigurationFile };
+            }
+        }
+
         [Fact]
         public void SystemInfoRefusesAnotherIdAndAVetoedConfigurationFile()
         {
@@ -166,6 +174,24 @@ namespace DiagnosticsUtility.Tests
             finally
             {
                 SystemInfo.BeforeConfigurationFileChange -= veto;
+            }
+
+            // without the right to create the machine-wide key, the values take their defaults
+            string registry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+            string aFile = Path.Combine(JobTests.NewFolder(), "file");
+            File.WriteAllText(aFile, "");
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(aFile, "registry"));
+            AppDomain domain = AppDomain.CreateDomain("NoRights", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                string[] values = ((SystemInfoReader)domain.CreateInstanceAndUnwrap(TestAssembly.FullName, typeof(SystemInfoReader).FullName)).Values();
+                Assert.True(Guid.TryParse(values[0], out Guid id));
+                Assert.Equal(new[] { Environment.MachineName, "Configuration\\config.xml" }, values.Skip(1));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+                AppDomain.Unload(domain);
             }
         }
 
