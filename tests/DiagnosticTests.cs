@@ -54,7 +54,7 @@ namespace DiagnosticsUtility.Tests
             File.WriteAllText(jobs, "<processes/>");
             BaseBackupControl.XmlLocation = jobs;
             BackupLyricInfoControl lyric = new BackupLyricInfoControl();
-            lyric.Controls.Find("textBoxChy", false).Single().Text = @"C:\A&B <x>";
+            lyric.Controls.Find("textBoxRootDirectory", false).Single().Text = @"C:\A&B <x>";
 
             new BackupEventLogControl().AppendXmlChildNode();
             lyric.AppendXmlChildNode();

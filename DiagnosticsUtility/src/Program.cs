@@ -38,7 +38,7 @@ namespace DiagnosticsUtility
     {
         const string FrontEndName = "FrontEndControl";
 
-        FrontEndControlManager mTestFEControlManager;
+        FrontEndControlManager mFrontEndControlManager;
         BaseRemotingServer mFrontEndServer;
         IDiagnosticBackEnd mDiagnosticBackEnd;
         ServerAddressControl sacIPAddress;
@@ -65,7 +65,7 @@ namespace DiagnosticsUtility
             sacIPAddress.Connection = mConnection;
 
             // create one and initialize the FE manager
-            mTestFEControlManager = new FrontEndControlManager();
+            mFrontEndControlManager = new FrontEndControlManager();
 
             mBackEndFactory = new BackEndFactory();
             mBackEndFactory.RootDllDirectory = Environment.CurrentDirectory;
@@ -95,12 +95,12 @@ namespace DiagnosticsUtility
                 // we have a valid backend, attach it to the front end manager
                 if (mDiagnosticBackEnd.IsValid)
                 {
-                    mTestFEControlManager.BackEnd = mDiagnosticBackEnd;
+                    mFrontEndControlManager.BackEnd = mDiagnosticBackEnd;
                     // fetch the back end's user controls, unpacked apart from the folder it zips
-                    mTestFEControlManager.UserControlExtractLocation = Path.Combine(Environment.ExpandEnvironmentVariables("%TEMP%"), "FrontEndUserControls");
-                    mTestFEControlManager.GetUserControls();
-                    mTestFEControlManager.CreateUserControlsArrayList();
-                    FrontEndControl.ShowDialog(null, mTestFEControlManager);
+                    mFrontEndControlManager.UserControlExtractLocation = Path.Combine(Environment.ExpandEnvironmentVariables("%TEMP%"), "FrontEndUserControls");
+                    mFrontEndControlManager.GetUserControls();
+                    mFrontEndControlManager.CreateUserControlsArrayList();
+                    FrontEndControl.ShowDialog(null, mFrontEndControlManager);
                 }
             }
             catch (Exception e)

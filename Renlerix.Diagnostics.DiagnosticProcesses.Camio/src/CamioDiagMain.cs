@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.IO;
 using Renlerix.Diagnostics.DiagnosticBackEndCommon;
-using wfda = Renlerix.Diagnostics.DiagnosticBackEndCommon.DiagnosticBackEnd;
 using Renlerix.Utility;
 using System.Diagnostics;
 
@@ -34,7 +33,7 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
             mDestinationPath = Path.Combine(destinationPath, Folder);
             try
             {
-                wfda.CreateDirectory(mDestinationPath);
+                DiagnosticBackEnd.CreateDirectory(mDestinationPath);
                 // Status is set before the search, and GetCamioLogs clears it when the search
                 // fails.
                 mStatus = true;
@@ -112,7 +111,7 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                                                                 // Files from different log folders all land flat in
                                                                 // one folder; a repeated name gets a number, so
                                                                 // both files are kept.
-                                                                wfda.CopyToFolder(camioFiles, destinationPath);
+                                                                DiagnosticBackEnd.CopyToFolder(camioFiles, destinationPath);
                                                             }
                                                         }
 
@@ -124,7 +123,7 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                                                         {
                                                             // The same flat copy applies here, so a name already
                                                             // copied from a subfolder above gets a number too.
-                                                            wfda.CopyToFolder(file, destinationPath);
+                                                            DiagnosticBackEnd.CopyToFolder(file, destinationPath);
                                                         }
 
                                                     }

@@ -45,8 +45,8 @@ namespace Renlerix.Diagnostics.DiagnosticUserControls
             this.dtpEndD = new System.Windows.Forms.DateTimePicker();
             this.lblTo = new System.Windows.Forms.Label();
             this.folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
-            this.textBoxChy = new System.Windows.Forms.TextBox();
-            this.buttonOpenChy = new System.Windows.Forms.Button();
+            this.textBoxRootDirectory = new System.Windows.Forms.TextBox();
+            this.buttonOpenRootDirectory = new System.Windows.Forms.Button();
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
             this.SuspendLayout();
@@ -87,23 +87,23 @@ namespace Renlerix.Diagnostics.DiagnosticUserControls
             this.lblTo.Text = "TO";
             this.lblTo.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
-            // textBoxChy
+            // textBoxRootDirectory
             // 
-            this.textBoxChy.Location = new System.Drawing.Point(11, 51);
-            this.textBoxChy.Name = "textBoxChy";
-            this.textBoxChy.Size = new System.Drawing.Size(228, 20);
-            this.textBoxChy.TabIndex = 9;
-            this.textBoxChy.Text = "C:\\Program Files\\Renlerix";
+            this.textBoxRootDirectory.Location = new System.Drawing.Point(11, 51);
+            this.textBoxRootDirectory.Name = "textBoxRootDirectory";
+            this.textBoxRootDirectory.Size = new System.Drawing.Size(228, 20);
+            this.textBoxRootDirectory.TabIndex = 9;
+            this.textBoxRootDirectory.Text = "C:\\Program Files\\Renlerix";
             // 
-            // buttonOpenChy
+            // buttonOpenRootDirectory
             // 
-            this.buttonOpenChy.Location = new System.Drawing.Point(245, 51);
-            this.buttonOpenChy.Name = "buttonOpenChy";
-            this.buttonOpenChy.Size = new System.Drawing.Size(32, 20);
-            this.buttonOpenChy.TabIndex = 10;
-            this.buttonOpenChy.Text = "...";
-            this.buttonOpenChy.UseVisualStyleBackColor = true;
-            this.buttonOpenChy.Click += new System.EventHandler(this.buttonOpenChy_Click);
+            this.buttonOpenRootDirectory.Location = new System.Drawing.Point(245, 51);
+            this.buttonOpenRootDirectory.Name = "buttonOpenRootDirectory";
+            this.buttonOpenRootDirectory.Size = new System.Drawing.Size(32, 20);
+            this.buttonOpenRootDirectory.TabIndex = 10;
+            this.buttonOpenRootDirectory.Text = "...";
+            this.buttonOpenRootDirectory.UseVisualStyleBackColor = true;
+            this.buttonOpenRootDirectory.Click += new System.EventHandler(this.buttonOpenRootDirectory_Click);
             // 
             // label1
             // 
@@ -127,8 +127,8 @@ namespace Renlerix.Diagnostics.DiagnosticUserControls
             // 
             this.Controls.Add(this.label2);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.buttonOpenChy);
-            this.Controls.Add(this.textBoxChy);
+            this.Controls.Add(this.buttonOpenRootDirectory);
+            this.Controls.Add(this.textBoxRootDirectory);
             this.Controls.Add(this.lblTo);
             this.Controls.Add(this.dtpStartD);
             this.Controls.Add(this.dtpEndD);
@@ -140,8 +140,8 @@ namespace Renlerix.Diagnostics.DiagnosticUserControls
             this.Controls.SetChildIndex(this.txtErrorMessage, 0);
             this.Controls.SetChildIndex(this.lblErrorMessage, 0);
             this.Controls.SetChildIndex(this.lblTo, 0);
-            this.Controls.SetChildIndex(this.textBoxChy, 0);
-            this.Controls.SetChildIndex(this.buttonOpenChy, 0);
+            this.Controls.SetChildIndex(this.textBoxRootDirectory, 0);
+            this.Controls.SetChildIndex(this.buttonOpenRootDirectory, 0);
             this.Controls.SetChildIndex(this.label1, 0);
             this.Controls.SetChildIndex(this.label2, 0);
             this.ResumeLayout(false);
@@ -155,8 +155,8 @@ namespace Renlerix.Diagnostics.DiagnosticUserControls
         private System.Windows.Forms.DateTimePicker dtpEndD;
         private System.Windows.Forms.Label lblTo;
         private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
-        private System.Windows.Forms.TextBox textBoxChy;
-        private System.Windows.Forms.Button buttonOpenChy;
+        private System.Windows.Forms.TextBox textBoxRootDirectory;
+        private System.Windows.Forms.Button buttonOpenRootDirectory;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label2;
 

@@ -41,7 +41,7 @@ namespace Renlerix.Diagnostics.DiagnosticUserControls
             process_node.InnerXml = "<start_date>"
                                     + this.dtpStartD.Value.Date.ToString()
                                     + "</start_date><end_date>" + this.dtpEndD.Value.Date.ToString()
-                                    + "</end_date><path_dir>" + System.Security.SecurityElement.Escape(this.textBoxChy.Text)
+                                    + "</end_date><path_dir>" + System.Security.SecurityElement.Escape(this.textBoxRootDirectory.Text)
                                     + "</path_dir>";
             root.AppendChild(process_node);
 
@@ -51,11 +51,11 @@ namespace Renlerix.Diagnostics.DiagnosticUserControls
         }
 
 
-        private void buttonOpenChy_Click(object sender, EventArgs e)
+        private void buttonOpenRootDirectory_Click(object sender, EventArgs e)
         {
             if (this.folderBrowserDialog1.ShowDialog() == DialogResult.OK)
             {
-                this.textBoxChy.Text = this.folderBrowserDialog1.SelectedPath;
+                this.textBoxRootDirectory.Text = this.folderBrowserDialog1.SelectedPath;
             }
         }
 

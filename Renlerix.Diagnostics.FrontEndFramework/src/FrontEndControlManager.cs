@@ -426,14 +426,14 @@ namespace Renlerix.Diagnostics.FrontEndFramework
                 // A library that fails to load is logged and skipped, as the back end does.
                 try
                 {
-                    Assembly ass = Assembly.LoadFile(str);
-                    Type[] types = ass.GetTypes();
+                    Assembly assembly = Assembly.LoadFile(str);
+                    Type[] types = assembly.GetTypes();
 
                     foreach (Type t in types)
                     {
                         if (t.GetInterface(typeof(IDiagnosticProcessor).FullName) != null)
                         {
-                            IDiagnosticProcessor idiag = (IDiagnosticProcessor)ass.CreateInstance(t.FullName);
+                            IDiagnosticProcessor idiag = (IDiagnosticProcessor)assembly.CreateInstance(t.FullName);
 
                             this.diagnosticProcessorList.Add(idiag);
                         }
@@ -457,11 +457,11 @@ namespace Renlerix.Diagnostics.FrontEndFramework
         {
             try
             {
-                DiagnosticStatus de = this.BackEnd.ProcessesStatus();
+                DiagnosticStatus backEndStatus = this.BackEnd.ProcessesStatus();
 
-                this.mFrontEndStatus.PercentageComplete = de.PercentageComplete;
+                this.mFrontEndStatus.PercentageComplete = backEndStatus.PercentageComplete;
 
-                if (de.CurrentState == GeneralStates.Completed)
+                if (backEndStatus.CurrentState == GeneralStates.Completed)
                 {
                     this.mProcessesCompleteTimer.Stop();
                     this.mFrontEndStatus.Transfer();

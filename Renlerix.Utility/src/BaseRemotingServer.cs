@@ -45,11 +45,11 @@ namespace Renlerix.Utility
 
 		public virtual void StopServer()
 		{
-			foreach (IChannel channl in ChannelServices.RegisteredChannels)
+			foreach (IChannel channel in ChannelServices.RegisteredChannels)
 			{
 				try
 				{
-					ChannelServices.UnregisterChannel(channl);
+					ChannelServices.UnregisterChannel(channel);
 				}
 				catch (Exception)
 				{

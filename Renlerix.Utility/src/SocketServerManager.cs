@@ -70,14 +70,14 @@ namespace Renlerix.Utility
 				double fileLength = mSocketSenderManager.PrepareToSend(GetIPAddress(),mSocketServer.IPInfo.Port);
 
 				ReceiveFileDel receiveFileDel = new ReceiveFileDel(mSocketServer.ReceiveFile);
-				IAsyncResult MethClrRemAR = receiveFileDel.BeginInvoke(fileStream, fileLength, null, null);
+				IAsyncResult receiveResult = receiveFileDel.BeginInvoke(fileStream, fileLength, null, null);
 
 				mSocketSenderManager.StartSend();
 
 				// Wait for the worker thread to finish
-				MethClrRemAR.AsyncWaitHandle.WaitOne();
+				receiveResult.AsyncWaitHandle.WaitOne();
 
-				if(!receiveFileDel.EndInvoke(MethClrRemAR) == true)
+				if(!receiveFileDel.EndInvoke(receiveResult))
 					throw(new Exception("File transfer failed."));
 
 				return fileStream.Name;

@@ -218,21 +218,21 @@ namespace LyricInfoDiagnosticProcesses
                 // holds a Renlerix folder; each product subfolder gets its own CSV.
                 if (drive.DriveType == DriveType.Fixed)
                 {
-                    foreach (string supergize in Directory.GetDirectories(drive.Name))
+                    foreach (string programFiles in Directory.GetDirectories(drive.Name))
                     {
                         // The directory names are compared by exact, case-sensitive string match,
                         // so a differently cased Program Files or Renlerix folder is skipped.
-                        if (supergize == drive.Name + "Program Files")
+                        if (programFiles == drive.Name + "Program Files")
                         {
-                            foreach (string renlerix in Directory.GetDirectories(supergize))
+                            foreach (string renlerix in Directory.GetDirectories(programFiles))
                             {
-                                if (renlerix == supergize + "\\Renlerix")
+                                if (renlerix == programFiles + "\\Renlerix")
                                 {
                                     foreach (string lyrics in Directory.GetDirectories(renlerix))
                                     {
                                         // lyrics is already a full path, so Path.Combine returns
                                         // it unchanged and the first argument has no effect.
-                                        WriteProductCSV(Path.Combine((supergize + "\\Renlerix"), lyrics), Path.GetFileName(lyrics), destinationPath);
+                                        WriteProductCSV(Path.Combine((programFiles + "\\Renlerix"), lyrics), Path.GetFileName(lyrics), destinationPath);
                                     }
                                 }
                             }
@@ -265,36 +265,36 @@ namespace LyricInfoDiagnosticProcesses
         {
             // Default to empty string
             mMSInfoPath = String.Empty;
-            object mRegistryValue = null;
+            object registryValue = null;
             // Open the registry
-            RegistryKey mRegistryKey = Registry.LocalMachine;
+            RegistryKey registryKey = Registry.LocalMachine;
             FileInfo fileInfo;
-            if (mRegistryKey != null)
+            if (registryKey != null)
             {
                 // The older MSInfo Path value holds the full exe path, while the Shared Tools
                 // Location fallback holds only a folder, so the exe name is appended only there.
-                mRegistryKey = mRegistryKey.OpenSubKey(@"Software\Microsoft\Shared Tools\MSInfo");
-                if (mRegistryKey != null)
+                registryKey = registryKey.OpenSubKey(@"Software\Microsoft\Shared Tools\MSInfo");
+                if (registryKey != null)
                 {
-                    mRegistryValue = mRegistryKey.GetValue("Path");
+                    registryValue = registryKey.GetValue("Path");
                 }
                 // New path?
-                if (mRegistryValue == null)
+                if (registryValue == null)
                 {
                     // Not found
-                    mRegistryKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Shared Tools Location");
-                    if (mRegistryKey != null)
+                    registryKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Shared Tools Location");
+                    if (registryKey != null)
                     {
-                        mRegistryValue = mRegistryKey.GetValue("MSInfo");
-                        if (mRegistryValue != null)
+                        registryValue = registryKey.GetValue("MSInfo");
+                        if (registryValue != null)
                         {
-                            mMSInfoPath = Path.Combine(mRegistryValue.ToString(), "MSInfo32.exe");
+                            mMSInfoPath = Path.Combine(registryValue.ToString(), "MSInfo32.exe");
                         }
                     }
                 }
                 else
                 {
-                    mMSInfoPath = mRegistryValue.ToString();
+                    mMSInfoPath = registryValue.ToString();
                 }
 
                 // With neither registry value found, mMSInfoPath is empty and FileInfo throws
