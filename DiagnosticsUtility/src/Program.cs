@@ -55,7 +55,7 @@ namespace DiagnosticsUtility
         private void Initialize()
         {
             // startup frontend's server
-            mFrontEndServer = new BaseRemotingServer(FrontEndName, "8868");
+            mFrontEndServer = new BaseRemotingServer(FrontEndName, DiagnosticConstants.FrontEndTCPPort);
             mFrontEndServer.StartServer();
 
             // connect to this machine
@@ -76,7 +76,7 @@ namespace DiagnosticsUtility
             // still runs.
             try
             {
-                ((BaseRemotingServer)mBackEndServer).StartServer();
+                mBackEndServer.StartServer();
             }
             catch (Exception)
             {

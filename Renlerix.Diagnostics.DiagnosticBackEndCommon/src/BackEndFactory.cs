@@ -41,9 +41,7 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
 
         public void CreateDiagnosticProcesses()
         {
-            List<string> DLLs = new List<string>();
-            DLLs.AddRange(getDiagnosticDLLs());
-            foreach (string dll in DLLs)
+            foreach (string dll in getDiagnosticDLLs())
             {
                 try
                 {
@@ -101,9 +99,8 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
                                                 }
                                                 else
                                                 {
-                                                    List<string> copiedList = new List<string>(backEndDlls);
                                                     bool addDLL = true;
-                                                    foreach (string backendDLL in copiedList)
+                                                    foreach (string backendDLL in backEndDlls)
                                                     {
                                                         if (Path.GetFileName(backendDLL) == Path.GetFileName(dll))
                                                         {

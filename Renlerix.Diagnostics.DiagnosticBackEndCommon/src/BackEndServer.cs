@@ -7,7 +7,7 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
 {
     public class BackEndServer : BaseRemotingServer
     {
-        public BackEndServer(): base("DiagnosticBackEnd", "8866")
+        public BackEndServer(): base(RemoteDiagnosticBackEndFactory.DiagnosticBackEndName, DiagnosticConstants.BackEndTCPPort)
         {
         }
 
@@ -24,7 +24,7 @@ namespace Renlerix.Diagnostics.DiagnosticBackEndCommon
         }
         protected void StartDiagnosticBackEnd()
         {
-            RemotingServices.Marshal(DiagnosticBackEnd.Instance, "DiagnosticBackEnd", typeof(IDiagnosticBackEnd));
+            RemotingServices.Marshal(DiagnosticBackEnd.Instance, RemoteDiagnosticBackEndFactory.DiagnosticBackEndName, typeof(IDiagnosticBackEnd));
         }
     }
 }

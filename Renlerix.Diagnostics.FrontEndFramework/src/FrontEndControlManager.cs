@@ -186,7 +186,7 @@ namespace Renlerix.Diagnostics.FrontEndFramework
                 mSocketServerManager.SocketSenderManager = this.BackEnd.GetUserControlZipFile();
                 // Get the zip file
                 String controlZipFile = Path.Combine(mUserControlExtractLocation, "FrontEndUserControls.zip");
-                mSocketServerManager.GetFile(controlZipFile, int.Parse("8868"));
+                mSocketServerManager.GetFile(controlZipFile, int.Parse(DiagnosticConstants.FrontEndTCPPort));
 
                 ZipProcesses.Extract(controlZipFile, mUserControlExtractLocation);
             }
@@ -222,7 +222,7 @@ namespace Renlerix.Diagnostics.FrontEndFramework
                 backupFileZipLocation = Path.Combine(mBackupFilesZipSaveLocation, DateTime.Now.ToString().Replace("/", "-").Replace(":", "_").Replace(" ", "_") + ".zip");
 
                 mSocketServerManager.SocketSenderManager = this.BackEnd.GetBackupFiles();
-                mSocketServerManager.GetFile(backupFileZipLocation, int.Parse("8868"));
+                mSocketServerManager.GetFile(backupFileZipLocation, int.Parse(DiagnosticConstants.FrontEndTCPPort));
                 mFrontEndStatus.Completed();
                 if (ManagerStatusEvent != null)
                 {
@@ -386,10 +386,9 @@ namespace Renlerix.Diagnostics.FrontEndFramework
                                                     }
                                                     else
                                                     {
-                                                        List<string> tempL = new List<string>(fileDLL);
                                                         bool keepFile = true;
 
-                                                        foreach (string itemDLL in tempL)
+                                                        foreach (string itemDLL in fileDLL)
                                                         {
                                                             if (Path.GetFileName(itemDLL) == Path.GetFileName(file))
                                                             {

@@ -57,10 +57,7 @@ namespace Renlerix.Utility
 				throw new ApplicationException(
 					"Provided object does not support IDisposable interface." );
 
-			ArrayList scavengerObjList;
-
-			Monitor.Enter(scavengerObjList = _objects);
-			try
+			lock ( _objects )
 			{
 				// Put a weak reference in the list...
 				_objects.Add( new WeakReference( obj ) );
@@ -69,10 +66,6 @@ namespace Renlerix.Utility
 				if ( _timer == null )
 					_timer = new Timer( new TimerCallback( TimerCallback ), null,
 						TimerFrequency, TimerFrequency );
-			}
-			finally
-			{	// Always release the monitor...
-				Monitor.Exit( scavengerObjList );
 			}
 		}
 	
@@ -90,10 +83,8 @@ namespace Renlerix.Utility
 			WeakReference objRef;
 			ILease lease;
 			IDisposable disposObj;
-			ArrayList scavengerObjList;
 
-			Monitor.Enter(scavengerObjList = _objects);
-			try
+			lock ( _objects )
 			{
 				for ( i = 0; i < _objects.Count; )
 				{
@@ -129,10 +120,6 @@ namespace Renlerix.Utility
 					// Go and check next object...
 					i++;
 				}
-			}
-			finally
-			{	// Always release the monitor...
-				Monitor.Exit( scavengerObjList );
 			}
 		}
 	}

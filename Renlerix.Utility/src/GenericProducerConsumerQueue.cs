@@ -83,10 +83,9 @@ namespace Renlerix.Utility
                 // The default item put in last is the end-of-queue marker; items already queued
                 // ahead of it are still handled first. mStop marks it, since for a value type
                 // default(T) is never null.
-                T default_T = default(T);
                 lock (mQueue)
                 {
-                    Enque(default_T);
+                    Enque(default(T));
                     mStop = true;
                 }
             }

@@ -38,10 +38,9 @@ namespace Renlerix.Utility
 		/// <summary>
 		/// Static field initializers run in textual order, so this field must stay above every
 		/// LoadIcon call below. If it were moved after them, any icon that failed to load earlier
-		/// would fall back to a DefaultIcon that is still null. Its folder literal repeats
-		/// ResourceFolder, so the two must change together.
+		/// would fall back to a DefaultIcon that is still null.
 		/// </summary>
-		public static Icon DefaultIcon = Resource.getIconFromEmbeddedResource( "_16x16.16x16Group.ico", System.Reflection.Assembly.GetExecutingAssembly(), "Renlerix.Utility.Icons" );
+		public static Icon DefaultIcon = Resource.getIconFromEmbeddedResource( "_16x16.16x16Group.ico", System.Reflection.Assembly.GetExecutingAssembly(), ResourceFolder );
 		/// <summary>
 		/// Returns an icon given the name of the file.  Icon must be embedded
 		/// in this assembly.
@@ -78,10 +77,9 @@ namespace Renlerix.Utility
             // rather than an exception.
             try
             {
-                Stream stream = Renlerix.Utility.Resource.StreamFromLocalOrEmbeddedResource(filename, Assembly.GetExecutingAssembly(), ResourceFolder);
                 // The using block disposes the stream on both the return path and the exception
                 // path.
-                using (stream)
+                using (Stream stream = Renlerix.Utility.Resource.StreamFromLocalOrEmbeddedResource(filename, Assembly.GetExecutingAssembly(), ResourceFolder))
                 {
                     // The buffer is sized from Length, so the stream must support Length. A stream
                     // that does not throws, and the method returns null.
@@ -109,8 +107,7 @@ namespace Renlerix.Utility
             {
                 // The icon is saved into memory so its encoded bytes can be returned without
                 // touching disk.
-                MemoryStream mem = new MemoryStream();
-                using (mem)
+                using (MemoryStream mem = new MemoryStream())
                 {
                     icon.Save(mem);
                     return mem.ToArray();
@@ -139,8 +136,7 @@ namespace Renlerix.Utility
             {
                 // The stream wraps the given array directly, so the caller's bytes are read in
                 // place.
-                MemoryStream mem = new MemoryStream(icon);
-                using (mem)
+                using (MemoryStream mem = new MemoryStream(icon))
                 {
                     // The same size is passed for width and height. For example, size 24 requests
                     // a 24 by 24 image from the icon data.

@@ -99,8 +99,7 @@ namespace Renlerix.Utility
 		{
 			if (bytes == null) {return null;}
 			// Decodes from a copy so the caller may change its array afterwards.
-			object ob = bytes.Clone();
-			byte[] bp = ob as byte[];
+			byte[] bp = (byte[])bytes.Clone();
 			if (bp.Length < 1) {return null;}
 
 			MemoryStream ms = null;

@@ -104,12 +104,10 @@ namespace Renlerix.Utility
 		{
 			try
 			{
-				Assembly a = theAssembly; // use this if I need to get icons from another assembly
-
 				// The base name is the resource file's name without the .resources extension. A
 				// missing entry gives null; an entry of another type throws on the cast and also
 				// ends as null.
-				ResourceManager iconReader = new ResourceManager(theResorceFilePath,a);
+				ResourceManager iconReader = new ResourceManager(theResorceFilePath,theAssembly);
                     
 				return (Icon)iconReader.GetObject(theName);
                 

@@ -53,8 +53,7 @@ namespace Renlerix.Utility.MessageLoop
 			}
 			catch(Exception e)
 			{
-                MessageLoopException err = new MessageLoopException("IMessageLoop interface must be implemented", e);
-				throw err;
+                throw new MessageLoopException("IMessageLoop interface must be implemented", e);
 			}
 
 			//map the delegate to the methods in the consumer
@@ -92,8 +91,7 @@ namespace Renlerix.Utility.MessageLoop
 			} 
 			else 
 			{
-				MessageLoopException e = new MessageLoopException("Thread " + Name + " is already running.");
-				throw e;
+				throw new MessageLoopException("Thread " + Name + " is already running.");
 			}
 		}
 	
@@ -119,11 +117,9 @@ namespace Renlerix.Utility.MessageLoop
 				{
 					try 
 					{
-						MessagePacket msg = null;
-	
 						//looking for message in queue
 						//if a message thread will continue on, if not will hang until one arrives
-						msg = GetMessage();
+						MessagePacket msg = GetMessage();
 	
 						//check for what message is returned
 						if (msg != null)
@@ -192,7 +188,7 @@ namespace Renlerix.Utility.MessageLoop
 			}
 			else
 			{
-				msgList.AddMessage((object)msg);
+				msgList.AddMessage(msg);
 			}
 
 		}
@@ -212,10 +208,7 @@ namespace Renlerix.Utility.MessageLoop
 		/////////////////////////////////////////////////////
 		protected virtual MessagePacket GetMessage() 
 		{
-			MessagePacket msg = null;
-			msg = (MessagePacket)msgList.getMessage(1000);
-	
-			return msg;
+			return (MessagePacket)msgList.getMessage(1000);
 		}
 
 		/////////////////////////////////////////////////////
@@ -225,9 +218,7 @@ namespace Renlerix.Utility.MessageLoop
 		{
 			if (OnThreadStartedEvent != null) 
 			{
-				MessagePacket msg = null;
-                msg = new MessagePacket(ThreadStartedId, "Thread " + Name + " has started", null);
-				OnThreadStartedEvent(this, msg);
+				OnThreadStartedEvent(this, new MessagePacket(ThreadStartedId, "Thread " + Name + " has started", null));
 			}
 
 		}
@@ -249,9 +240,7 @@ namespace Renlerix.Utility.MessageLoop
 		{
 			if (OnThreadClosingEvent != null) 
 			{
-				MessagePacket msg = null;
-				msg = new MessagePacket(ThreadClosingId, "Thread is Closing", null);
-				OnThreadClosingEvent(this, msg);
+				OnThreadClosingEvent(this, new MessagePacket(ThreadClosingId, "Thread is Closing", null));
 			}
 		}
 
@@ -262,9 +251,7 @@ namespace Renlerix.Utility.MessageLoop
 		{
 			if (msg.MsgId < EndThreadId)
 			{
-				MessageLoopException msgErr = null;
-				msgErr = new MessageLoopException("A message id of " + msg.MsgId.ToString() + " is reserved. Use a value of " + FirstUserId.ToString() + " or greater.");
-				throw msgErr;
+				throw new MessageLoopException("A message id of " + msg.MsgId.ToString() + " is reserved. Use a value of " + FirstUserId.ToString() + " or greater.");
 			}
 		}
 	}
