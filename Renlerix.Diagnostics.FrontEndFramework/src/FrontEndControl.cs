@@ -361,7 +361,7 @@ namespace Renlerix.Diagnostics.FrontEndFramework
         }
         #endregion
 
-        private class MyExp : Exception
+        private class InvalidValueException : Exception
         {
             public override string ToString()
             {

@@ -11,8 +11,7 @@ namespace Renlerix.Diagnostics.FrontEndFramework
 {
     /// <summary>
     /// The next class will be used to create the baseList of the FrontEndControl, since it must
-    /// have a list of available UserControls.The next class will be used to create the baseList of the 
-    /// FrontEndControl, since it must have a list of available UserControls.
+    /// have a list of available UserControls.
     /// </summary>
     public class FrontEndControlFactory
     {
