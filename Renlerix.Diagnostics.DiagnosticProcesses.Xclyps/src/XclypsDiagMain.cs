@@ -101,10 +101,10 @@ namespace Renlerix.Diagnostics.DiagnosticProcesses
                                                 foreach (var f1 in Directory.GetDirectories(f, "*.*",
                                                     SearchOption.AllDirectories))
                                                 {
-                                                    DirectoryInfo dirs = new DirectoryInfo(f1);
+                                                    DirectoryInfo logDir = new DirectoryInfo(f1);
                                                     // Only the last path segment is compared, so "Log"
                                                     // and "LOG" both match.
-                                                    if (dirs.Name.ToLower() == "log")
+                                                    if (logDir.Name.ToLower() == "log")
                                                     {
                                                         // Only files in the immediate subfolders of a log
                                                         // folder are taken here. Deeper levels come from the
